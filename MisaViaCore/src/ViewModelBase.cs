@@ -1,4 +1,4 @@
-namespace iSCTResource
+namespace MisaVia.Core
 {
     using System;
     using System.ComponentModel;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Data;
 using System.Windows;
 
-namespace iSCTResource
+namespace MisaVia.Core
 {
     public class TimestampConverter : IValueConverter
     {
