@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Data;
+using MisaVia.Localization;
+
+namespace MisaVia.Data
+{
+    public class WakeReasonConverter : IValueConverter
+    {
+        /// <summary>
+        /// The value must be a boxed int wake code; the agent's text comes back in double quotes.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            string wakeReason = AgentConnectService.Instance.GetStringWakeReason((int)value);
+            return String.Format(TranslationManager.Instance.CurrentLanguage, "\"{0}\"", wakeReason);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
