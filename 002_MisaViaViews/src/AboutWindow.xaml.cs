@@ -1,4 +1,3 @@
-using MisaVia.ViewModels;
 using MahApps.Metro.Controls;
 
 namespace MisaVia.Views

@@ -11,6 +11,7 @@ namespace MisaVia.Views
     {        
         public AlwaysUpdateOnView(AlwaysUpdateOnViewModel viewModel)
         {            
+            InitializeComponent();
             // The DataContext is assigned on every Loaded, so the same view model is reattached
             // each time the view is shown.
             this.Loaded += (s, e) =>

@@ -11,6 +11,7 @@ namespace MisaVia.Views
     {
         public AlwaysUpdateOptionsView(AlwaysUpdateOptionsViewModel viewModel)
         {
+            InitializeComponent();
             // The DataContext is set only once the control is loaded, so bindings have no source
             // before the first load.
             this.Loaded += (s, e) =>

@@ -9,7 +9,7 @@ using MisaVia.Core;
 using Microsoft.Practices.Prism.Events;
 using System.Timers;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Controls;
 using MisaVia.Localization;
 using System.Globalization;
@@ -250,15 +250,6 @@ namespace MisaVia.Views
             eventHistoryData.Refresh();
             FirePropertyChanged("EventHistoryData");
             FirePropertyChanged("NumberOfEvents");
-        }
-
-        /// <summary>
-        /// Handle async ie loading the page and then the data display asynchronously 
-        /// </summary>
-        /// <param name="threadObject">on what thread we will be working on</param>
-        private void GetEventHistoryDataAsyncDebug(Object threadObject)
-        {
-            dispatchService.Dispatcher.BeginInvoke(new Action<IOrderedEnumerable<EventHistoryItem>>(UpdateEventHistoryUI), MockDataService.CreateMockEventHistoryData().OrderByDescending(e => e.WakeTime));
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using MisaVia.Data;
-using MisaVia.Framework;
 
 namespace MisaVia.Views
 {
