@@ -1,14 +1,17 @@
+using MisaVia.Core;
+using MisaVia.Data;
 using MisaVia.Views;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace MisaVia
 {
     /// <summary>
-    /// The module that registers the help view model
+    /// The module that registers the services, the help view model and the views navigated to
+    /// by name, then starts the navigation
     /// </summary>
     public class Module : IModule
     {
@@ -40,6 +43,24 @@ namespace MisaVia
                 new HelpViewModel(
                     container.Resolve<IPresentationController>(),
                     container.Resolve<Microsoft.Practices.Prism.Events.IEventAggregator>()));
+
+            container.RegisterType<IDashboardService, DashboardService>();
+            container.RegisterType<IEventHistoryDataService, EventHistoryDataService>();
+            container.RegisterType<IGenerateLogService, GenerateLogService>();
+            container.RegisterType<IDirectoryService, DirectoryService>();
+            container.RegisterType<IDispatchService, DispatchService>();
+
+            // Region navigation resolves a view by its type name.
+            container.RegisterType<object, MainView>(typeof(MainView).Name);
+            container.RegisterType<object, AlwaysUpdateOffView>(typeof(AlwaysUpdateOffView).Name);
+            container.RegisterType<object, AlwaysUpdateOnView>(typeof(AlwaysUpdateOnView).Name);
+            container.RegisterType<object, AlwaysUpdateOptionsView>(typeof(AlwaysUpdateOptionsView).Name);
+            container.RegisterType<object, RemotelyWakeOffView>(typeof(RemotelyWakeOffView).Name);
+            container.RegisterType<object, CustomizeView>(typeof(CustomizeView).Name);
+
+            // Modules initialize after the Shell exists and is the main window, so its regions
+            // are there to navigate.
+            container.Resolve<IPresentationController>().SetStartupNavigation();
         }
     }
 }

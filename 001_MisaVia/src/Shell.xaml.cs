@@ -31,6 +31,7 @@ namespace MisaVia
             this.eventAggregator = eventAggregator;
             this.controller = controller;
             DataContext = viewModel;
+            CommandBindings.AddRange(viewModel.CommandBindings);
             Loaded += (s, e) =>
             {
                 // On Windows 7 the state from the restored placement is kept; other versions

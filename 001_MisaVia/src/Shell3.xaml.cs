@@ -1,5 +1,5 @@
 using MisaVia.Views;
-using Microsoft.Practices.Unity;
+using Unity;
 using MahApps.Metro.Controls;
 using System;
 using System.Windows;

@@ -4,7 +4,7 @@ using MisaVia.Localization;
 using MisaVia.Views;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Diagnostics;
 using System.Windows;

@@ -41,8 +41,8 @@ namespace MisaVia
                 if (!fallbackResolved)
                 {
                     fallbackResolved = true;
-                    int sv = args.Name.IndexOf(",", 58);
-                    string culName = args.Name.Substring(66, sv - 66);
+                    int sv = args.Name.IndexOf("Culture=") + 8;
+                    string culName = args.Name.Substring(sv, args.Name.IndexOf(",", sv) - sv);
                     if (!TranslationManager.Instance.Languages.Contains(CultureInfo.CreateSpecificCulture(culName), new CultureInfoComparer()))
                     {
                         TranslationManager.Instance.CurrentLanguage = CultureInfo.InstalledUICulture;

@@ -13,6 +13,7 @@ namespace MisaVia.Views
         public EventHistoryWindow(EventHistoryViewModel viewModel)
         {
             this.DataContext = viewModel;
+            this.CommandBindings.AddRange(viewModel.CommandBindings);
             InitializeComponent();
 
             // Resume updates are allowed only while the window is open: they are enabled on Loaded

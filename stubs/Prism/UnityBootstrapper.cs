@@ -16,11 +16,11 @@ namespace Microsoft.Practices.Prism.UnityExtensions
 
         protected DependencyObject Shell { get; private set; }
 
-        protected IModuleCatalog ModuleCatalog { get; private set; }
+        private IModuleCatalog moduleCatalog;
 
         public void Run()
         {
-            this.ModuleCatalog = this.CreateModuleCatalog();
+            this.moduleCatalog = this.CreateModuleCatalog();
             this.Container = new UnityContainer();
             this.ConfigureContainer();
 
@@ -47,7 +47,7 @@ namespace Microsoft.Practices.Prism.UnityExtensions
         /// </summary>
         protected virtual void ConfigureContainer()
         {
-            this.Container.RegisterInstance<IModuleCatalog>(this.ModuleCatalog);
+            this.Container.RegisterInstance<IModuleCatalog>(this.moduleCatalog);
             this.Container.RegisterInstance<IEventAggregator>(new EventAggregator());
             this.Container.RegisterInstance<IRegionManager>(new RegionManager(this.Container));
         }
@@ -67,7 +67,7 @@ namespace Microsoft.Practices.Prism.UnityExtensions
 
         protected virtual void InitializeModules()
         {
-            foreach (ModuleInfo moduleInfo in this.ModuleCatalog.Modules)
+            foreach (ModuleInfo moduleInfo in this.moduleCatalog.Modules)
             {
                 var module = (IModule)this.Container.Resolve(Type.GetType(moduleInfo.ModuleType, true));
                 module.Initialize();
