@@ -22,7 +22,7 @@ namespace MisaVia.Views
         {
             this.controller = controller;
 
-            // Settings changed on another screen show here the next time the view is bound.
+            // Settings saved on another screen are read again by every binding of this screen.
             controller.SharedContextPropertyChanged += (s, e) => this.FirePropertyChanged(string.Empty);
         }
 
