@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using MisaVia.Core;
 using MisaVia.Data;
 
 namespace MisaVia.Views
@@ -22,8 +21,6 @@ namespace MisaVia.Views
 
         event PropertyChangedEventHandler SharedContextPropertyChanged;
 
-        event EventHandler<ShellRegionViewChangedEventArgs> ShellRegionViewChangeEvent;
-
         /// <summary>
         /// Shows the main view and the feature views the platform supports.
         /// </summary>
@@ -34,10 +31,6 @@ namespace MisaVia.Views
         void RequestNavigate(string regionName, string viewName);
 
         void RequestOpenWindowModal(Type windowType);
-
-        void RequestOpenWindow(Type windowType);
-
-        void RequestOpenWindowOneAtATime(Type windowType);
 
         void RequestCloseWindow(Type windowType);
 

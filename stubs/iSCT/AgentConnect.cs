@@ -2,6 +2,8 @@
 // here). It keeps the agent's state in memory: what a Set, Configure or Enable call stores, the
 // matching Get returns. Cycle and error records are lists a caller fills, oldest first; they are
 // walked newest first. ServiceAvailable = false makes isctConnect fail. Status 0 is success.
+// It starts as a capable platform: both features available, remote wake capable, a hibernate
+// timeout of three hours and update checks offered; records stay empty and no update is announced.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -19,8 +21,8 @@ namespace iSCT
         /// </summary>
         public static bool ServiceAvailable = true;
 
-        public static FeatureAvailability Availability;
-        public static FeatureCapability Capability;
+        public static FeatureAvailability Availability = FeatureAvailability.PeriodicWakeFeatureAvailable | FeatureAvailability.RemoteWakeFeatureAvailable;
+        public static FeatureCapability Capability = FeatureCapability.RemoteWakeCapable;
 
         /// <summary>
         /// Cycle records, oldest first.
@@ -35,11 +37,11 @@ namespace iSCT
         /// <summary>
         /// Hibernate timeout of the power plan, in seconds.
         /// </summary>
-        public static uint HibernateTimeout;
+        public static uint HibernateTimeout = 10800;
 
         public static uint RemoteWakeOnS4Capability;
         public static uint EnterpriseMode;
-        public static uint CheckUpdateState;
+        public static uint CheckUpdateState = 1;
 
         /// <summary>
         /// The announced software update, or null when there is none.
