@@ -23,7 +23,7 @@ namespace MisaVia.Data
 
         public DashboardService()
         {
-            this.timeStampConverter = new TimestampConverter();
+            this.eventHistoryDataService = new EventHistoryDataService();
             this.eventHistory = new List<EventHistoryItem>();
             this.lastSleepCycleEventHistory = new List<EventHistoryItem>();
         }
@@ -34,35 +34,8 @@ namespace MisaVia.Data
 
         private void GetEventHistoryData()
         {
-            this.eventHistory.Clear();
             IList<ISCT_CYCLE_DATA_CLR> allCycleData = AgentConnectService.Instance.GetAllCycles();
-
-            foreach (var cycleData in allCycleData)
-            {
-                var item = new EventHistoryItem
-                {
-                    SleepTime = (DateTime)this.timeStampConverter.Convert(cycleData.SleepTimeStamp, typeof(DateTime), null, CultureInfo.CurrentUICulture),
-                    WakeTime = (DateTime)this.timeStampConverter.Convert(cycleData.WakeTimeStamp, typeof(DateTime), null, CultureInfo.CurrentUICulture),
-                    WakeReason = AgentConnectService.Instance.GetStringWakeReason(cycleData.WakeReason),
-                    SleepReason = AgentConnectService.Instance.GetStringSleepReason(cycleData.SleepReason),
-                    ExchangeEmail = cycleData.OutlookEmailReceived,
-                    EmailBytes = (cycleData.IMAPPacketReceived + (cycleData.POP3PacketReceived)),
-                    MediaBytes = cycleData.MediaTrafficDetected
-                };
-
-                // Wake reasons 0 and 9 both count as user-initiated; every other reason counts as
-                // an automatic wake.
-                if (cycleData.WakeReason == 0)
-                {
-                    item.IsUserInitiatedWake = true;
-                }
-                else if (cycleData.WakeReason == 9)
-                {
-                    item.IsUserInitiatedWake = true;
-                }
-
-                this.eventHistory.Add(item);
-            }
+            this.eventHistory = this.eventHistoryDataService.CreateEventHistoryFromCycleData(allCycleData);
 
             // Both lists are re-sorted by sleep time so that the pairing loop below can match them
             // by index.
@@ -316,7 +289,7 @@ namespace MisaVia.Data
 
         #region Fields
 
-        TimestampConverter timeStampConverter;
+        EventHistoryDataService eventHistoryDataService;
         IList<EventHistoryItem> eventHistory;
         IList<EventHistoryItem> lastSleepCycleEventHistory;
         int count;

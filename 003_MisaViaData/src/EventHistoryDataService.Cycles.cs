@@ -12,8 +12,9 @@ namespace MisaVia.Data
     {
         /// <summary>
         /// One EventHistoryItem per cycle, in the cycles' order: times through the timestamp
-        /// converter, reason texts from the agent, transfers summed as the dashboard sums them.
-        /// Wake reasons 0 and 9 are user wakes, as on the dashboard.
+        /// converter, reason texts from the agent, IMAP and POP3 bytes summed as mail. Wake
+        /// reasons 0 and 9 are user wakes; every other reason is an automatic wake. The dashboard
+        /// builds its rows here too.
         /// </summary>
         public IList<EventHistoryItem> CreateEventHistoryFromCycleData(IList<iSCT.ISCT_CYCLE_DATA_CLR> cycles)
         {
