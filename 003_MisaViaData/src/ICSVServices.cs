@@ -10,8 +10,6 @@ namespace MisaVia.Data
     {
         string GetAllFieldNames(T obj, IDictionary<int, string> injectName);
 
-        string GetAllFieldValues(T obj, IDictionary<string, IValueConverter> converters);
-
         string GetAllFieldValues(T obj, IDictionary<string, IValueConverter> converters, IDictionary<int, KeyValuePair<string, object>> injectValues);
     }
 }
