@@ -32,7 +32,7 @@ namespace iSCTResource
         public string GetAllFieldNames(T obj)
         {
             sb = new StringBuilder();
-            if (this.fieldInfos != null)
+            if (this.fieldInfos != null && this.fieldInfos.Length > 0)
             {
                 foreach (var fieldInfo in fieldInfos)
                 {
@@ -47,7 +47,7 @@ namespace iSCTResource
         public string GetAllFieldValues(T obj)
         {
             sb = new StringBuilder();
-            if (this.fieldInfos != null)
+            if (this.fieldInfos != null && this.fieldInfos.Length > 0)
             {
                 foreach (var fieldInfo in fieldInfos)
                 {
@@ -62,7 +62,7 @@ namespace iSCTResource
         public string GetAllFieldValues(T obj, IValueConverter converter, Type targetType, object parameter, params string[] fieldsToConvert)
         {
             sb = new StringBuilder();
-            if (this.fieldInfos != null)
+            if (this.fieldInfos != null && this.fieldInfos.Length > 0)
             {
                 foreach (var fieldInfo in fieldInfos)
                 {
@@ -84,7 +84,7 @@ namespace iSCTResource
         public string GetAllFieldValues(T obj, IDictionary<string, IValueConverter> converters)
         {
             sb = new StringBuilder();
-            if (this.fieldInfos != null)
+            if (this.fieldInfos != null && this.fieldInfos.Length > 0)
             {
                 IValueConverter converterToApply;
                 foreach (var fieldInfo in fieldInfos)
@@ -109,7 +109,7 @@ namespace iSCTResource
         public string GetAllPropertyNames(T obj)
         {
             sb = new StringBuilder();
-            if (this.propertyInfos != null)
+            if (this.propertyInfos != null && this.propertyInfos.Length > 0)
             {
                 foreach (var propertyInfo in propertyInfos)
                 {
@@ -123,7 +123,7 @@ namespace iSCTResource
         public string GetAllPropertyValues(T obj)
         {
             sb = new StringBuilder();
-            if (this.propertyInfos != null)
+            if (this.propertyInfos != null && this.propertyInfos.Length > 0)
             {
                 foreach (var propertyInfo in propertyInfos)
                 {

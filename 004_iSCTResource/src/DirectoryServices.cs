@@ -90,8 +90,8 @@ namespace iSCTResource
                     }
                 }
 
-                // ASCII decoding turns every byte above 127 into '?'.
-                Encoding ae = new ASCIIEncoding();
+                // UTF-8, as CreateAndSaveFile writes it.
+                Encoding ae = new UTF8Encoding();
                 return ae.GetString(bytes);
             }
             catch (IOException e)

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net.Mail;
 using System.Net;
 
@@ -14,9 +15,10 @@ namespace iSCTResource
             this.client = new SmtpClient(mailServer.Host);
             this.client.EnableSsl = true;
             // Default Windows credentials are turned off so that the NetworkCredential below is
-            // sent over SSL.
+            // sent over SSL. The password is read from the application's appSettings key
+            // "SmtpPassword", so none is kept in the source.
             this.client.UseDefaultCredentials = false;
-            this.client.Credentials = new NetworkCredential("sender@mail.example", "PASSWORD_PLACEHOLDER");
+            this.client.Credentials = new NetworkCredential("sender@mail.example", ConfigurationManager.AppSettings["SmtpPassword"]);
         }
 
         /// <summary>

@@ -32,7 +32,10 @@ namespace iSCTResource
             {
                 // If several instances are returned, the last one wins.
                 lastBootUpTime = queryObj["LastBootUpTime"].ToString();
+                queryObj.Dispose();
             }
+            queryCollection.Dispose();
+            searcher.Dispose();
 
             // The CIM datetime has the form yyyyMMddHHmmss.ffffff+UUU. Cutting at '.' keeps the 14
             // digits and drops the fraction and the UTC offset.

@@ -36,6 +36,8 @@ namespace MisaVia.Tests
 
             Assert.Equal("Id,Name", csv.GetAllFieldNames(new Sample()));
             Assert.Equal("7,seven", csv.GetAllFieldValues(new Sample()));
+            Assert.Equal(string.Empty, csv.GetAllPropertyNames(new Sample()));
+            Assert.Equal(string.Empty, new CSVServices<object>().GetAllFieldValues(new object()));
         }
 
         [Fact]
