@@ -489,6 +489,9 @@ namespace MisaVia.Views
             // away.
             this.RequeryHibernateTimer();
             this.FirePropertyChanged("HibernateMessageVisibility");
+            this.FirePropertyChanged("Radio15IsEnabled");
+            this.FirePropertyChanged("Radio30IsEnabled");
+            this.FirePropertyChanged("Radio60IsEnabled");
         }     
     }
 }

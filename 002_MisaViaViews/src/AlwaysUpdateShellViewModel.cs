@@ -93,8 +93,7 @@ namespace MisaVia.Views
         {
             if (agentSettings != null)
             {
-                // This goes through the property setter so the slider binding updates. The
-                // capability flag is assigned without a change notification.
+                // Both go through their property setters, so the bindings update.
                 AlwaysUpdateSliderIsOn = agentSettings.AlwaysUpdateIsEnabled;
                 AlwaysUpdateIsCapable = agentSettings.AlwaysUpdateIsCapable;
             }
@@ -114,7 +113,7 @@ namespace MisaVia.Views
         public bool AlwaysUpdateIsCapable
         {
             get { return alwaysUpdateIsCapable; }
-            set { alwaysUpdateIsCapable = value; }  // can't bind to a set prop without a set method
+            set { alwaysUpdateIsCapable = value; FirePropertyChanged("AlwaysUpdateIsCapable"); }  // can't bind to a set prop without a set method
         }
 
         public bool AlwaysUpdateSliderIsOn

@@ -79,14 +79,14 @@ namespace MisaVia.Views
             //Setup a timer which will wait a small period of time before starting the AsyncTask that will Pull in Event Data. This time is to ensure the DataStore files are ready to be pulled
             timer = new Timer(1000);
             // System.Timers.Timer raises Elapsed on a thread pool thread, not the UI thread, so
-            // this path updates the UI off the dispatcher.
+            // the data is read here and the UI is updated through the dispatcher.
             timer.Elapsed += (s, e) =>
             {
                 // Refreshes only while CanUpdateFromResume is true; leaving the page through Back
                 // sets it to false.
                 if (canUpdateFromResume == true)
                 {
-                    UpdateEventHistoryUI(GetEventHistoryData());
+                    dispatchService.Dispatcher.BeginInvoke(new Action<IOrderedEnumerable<EventHistoryItem>>(UpdateEventHistoryUI), GetEventHistoryData());
                 }
                 // Stopping the timer makes each resume trigger a single refresh.
                 timer.Stop();

@@ -246,7 +246,7 @@ namespace MisaVia.Views
             else if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder))
             {
                 //Check for neutral culture directory
-                cultureFolder = info.Parent.ToString().Substring(0, 2).ToLower();
+                cultureFolder = info.TwoLetterISOLanguageName;
             }
 
 
@@ -283,7 +283,7 @@ namespace MisaVia.Views
         private void ShowHelp()
         {
 
-            if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + cultureFolder))
+            if (Directory.Exists(System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder))
             {
                 localeSpace = System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder + @"\iSCTHelp.chm";
                 System.Windows.Forms.Help.ShowHelp(null, localeSpace);
@@ -296,7 +296,7 @@ namespace MisaVia.Views
 
                 MessageBox.Show(string.Format(TranslationManager.Instance.Translate("Help_file_error").ToString(), System.Windows.Forms.Application.StartupPath, cultureFolder), TranslationManager.Instance.Translate("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, opt);
                 //Show help in English
-                System.Windows.Forms.Help.ShowHelp(null, System.Windows.Forms.Application.StartupPath + @"en\iSCTHelp.chm");
+                System.Windows.Forms.Help.ShowHelp(null, System.Windows.Forms.Application.StartupPath + @"\en\iSCTHelp.chm");
             }
         }   
    
