@@ -27,9 +27,9 @@ namespace MisaVia.Data
                 case EventHistoryActivity.EXCHANGE_UPDATED:
                     return (string)TranslationManager.Instance.Translate("Activity_Exchange_Email");
                 case EventHistoryActivity.EMAIL_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Other_Email");
-                case EventHistoryActivity.OTHER_UPDATED:
                     return (string)TranslationManager.Instance.Translate("Activity_Email_Updated");
+                case EventHistoryActivity.OTHER_UPDATED:
+                    return (string)TranslationManager.Instance.Translate("Activity_Other_Email");
                 case EventHistoryActivity.MEDIAEMAIL_UPDATED:
                     return (string)TranslationManager.Instance.Translate("Activity_Media_Email");
                 case EventHistoryActivity.NOACTION_TAKEN:

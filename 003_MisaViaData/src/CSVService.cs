@@ -52,11 +52,11 @@ namespace MisaVia.Data
                     IValueConverter converter = converters[this.fieldInfos[i].Name];
                     // Converters receive null targetType, parameter and culture, so any converter
                     // used here must accept those nulls.
-                    this.sb.Append(converter.Convert(this.fieldInfos[i].GetValue(obj), null, null, null).ToString() + ",");
+                    this.sb.Append(ToColumn(converter.Convert(this.fieldInfos[i].GetValue(obj), null, null, null)) + ",");
                 }
                 else
                 {
-                    this.sb.Append(this.fieldInfos[i].GetValue(obj).ToString() + ",");
+                    this.sb.Append(ToColumn(this.fieldInfos[i].GetValue(obj)) + ",");
                 }
             }
 
@@ -105,14 +105,27 @@ namespace MisaVia.Data
 
             foreach (KeyValuePair<string, object> keyValue in temp)
             {
-                // Every value, raw or injected, must be non-null, because ToString is called on
-                // each one.
-                this.sb.Append(keyValue.Value.ToString() + ",");
+                this.sb.Append(ToColumn(keyValue.Value) + ",");
             }
 
             this.sb.Remove(this.sb.Length - 1, 1);
 
             return this.sb.ToString();
+        }
+
+        /// <summary>
+        /// A null value gives an empty column. Text holding a comma or a line break is put in double
+        /// quotes, with its own double quotes doubled, so it stays one column.
+        /// </summary>
+        private static string ToColumn(object value)
+        {
+            string text = System.Convert.ToString(value);
+            if (text.IndexOfAny(new[] { ',', '\r', '\n' }) >= 0)
+            {
+                text = "\"" + text.Replace("\"", "\"\"") + "\"";
+            }
+
+            return text;
         }
 
         // Attributes

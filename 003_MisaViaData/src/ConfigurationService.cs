@@ -10,7 +10,8 @@ namespace MisaVia.Data
     public class ConfigurationService : IConfigurationService
     {
         /// <summary>
-        /// The file is parsed once. Later reads and writes work on this in-memory document.
+        /// The file is parsed once. Later reads and writes work on this in-memory document. A file
+        /// that is missing or not well-formed throws InvalidOperationException here.
         /// </summary>
         public ConfigurationService(string appConfigPath)
         {
@@ -18,9 +19,9 @@ namespace MisaVia.Data
             {
                 this.doc = XDocument.Load(appConfigPath);
             }
-            catch
+            catch (Exception e)
             {
-
+                throw new InvalidOperationException("Unable to load the configuration file " + appConfigPath, e);
             }
         }
 

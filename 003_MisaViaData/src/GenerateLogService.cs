@@ -237,6 +237,8 @@ namespace MisaVia.Data
                             options);
                     }
                 }
+
+                folderBrowser.Dispose();
             }
             catch (Exception)
             {

@@ -101,6 +101,9 @@ namespace MisaVia.Tests
 
             Assert.Equal(new[] { EventHistoryActivity.MEDIA_UPDATED, EventHistoryActivity.EMAIL_UPDATED, EventHistoryActivity.NOACTION_TAKEN }, items.Select(i => i.Activity).ToArray());
             Assert.True(items[2].IsUserInitiatedWake);
+            var activityText = new ActivityToTranslationConverter();
+            Assert.Equal("E-mail updated", activityText.Convert(items[1].Activity, typeof(string), null, null));
+            Assert.Equal("Other e-mail updated", activityText.Convert(EventHistoryActivity.OTHER_UPDATED, typeof(string), null, null));
         }
 
         [Fact]
@@ -140,12 +143,14 @@ namespace MisaVia.Tests
         }
 
         [Fact]
-        public void CsvServiceInjectsNamedColumnsAfterTheirIndex()
+        public void CsvServiceInjectsNamedColumnsAfterTheirIndexAndKeepsEachValueInItsColumn()
         {
             var csv = new CSVService<ISCT_ERROR_DATA_CLR>();
+            var update = new CSVService<ISCT_MAILSLOT_MESSAGE_DATA_SOFTWARE_UPDATE_CLR>();
 
             Assert.Equal("ErrorTimeStamp,ErrorCode,ErrorString", csv.GetAllFieldNames(new ISCT_ERROR_DATA_CLR(), new Dictionary<int, string> { { 1, "ErrorString" } }));
             Assert.Equal("ErrorTimeStamp,Extra,ErrorCode", csv.GetAllFieldNames(new ISCT_ERROR_DATA_CLR(), new Dictionary<int, string> { { 0, "Extra" } }));
+            Assert.Equal(",\"2.1, \"\"beta\"\"\"", update.GetAllFieldValues(new ISCT_MAILSLOT_MESSAGE_DATA_SOFTWARE_UPDATE_CLR { VersionString = "2.1, \"beta\"" }, null, new Dictionary<int, KeyValuePair<string, object>>()));
         }
 
         [Fact]
@@ -172,6 +177,7 @@ namespace MisaVia.Tests
             configuration.SetValue("UpdateMenuItem", "True");
             Assert.Equal("True", configuration.GetValue("UpdateMenuItem"));
             Assert.Throws<InvalidOperationException>(() => configuration.GetValue("NoSuchKey"));
+            Assert.Throws<InvalidOperationException>(() => new ConfigurationService(path + ".missing"));
             Assert.Equal("False", XDocument.Load(path).Descendants("add").First().Attribute("value").Value);
         }
 
