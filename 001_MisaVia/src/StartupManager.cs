@@ -76,7 +76,7 @@ namespace MisaVia
             try
             {
                 // Detect DZ mode from the launch parameters
-                string dzString = startupParams.FirstOrDefault(s => s.ToLower().Substring(0, 9).Equals("intelsct:"));
+                string dzString = startupParams.FirstOrDefault(s => s.ToLower().StartsWith("intelsct:"));
                 // Arguments are matched case-insensitively on their first nine characters. Any
                 // exception here leaves DZ mode off and startup goes on.
                 if (dzString != null)
@@ -110,7 +110,10 @@ namespace MisaVia
                 // Takes everything after RETURNURI plus one separator character. For example,
                 // "RETURNURI=value" gives "value".
                 int x = startupParam.ToUpperInvariant().IndexOf("RETURNURI");
-                discoveryZone.DZReturnUri = startupParam.Substring(x + 10);
+                if (x >= 0)
+                {
+                    discoveryZone.DZReturnUri = startupParam.Substring(x + 10);
+                }
             }
             catch
             {
