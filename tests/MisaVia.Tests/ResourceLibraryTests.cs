@@ -12,8 +12,8 @@ using Xunit;
 namespace MisaVia.Tests
 {
     /// <summary>
-    /// The jobs of the older resource library (004): CSV lines, files, agent records, commands
-    /// and plain SMTP mail.
+    /// The jobs of the older resource library (iSCTResource): CSV lines, files, agent records,
+    /// commands and plain SMTP mail.
     /// </summary>
     [Collection("Agent")]
     public class ResourceLibraryTests
