@@ -65,7 +65,7 @@ namespace MisaVia.Data
         /// <returns> The resolve periodic wake feature availability. </returns>
         public bool ResolvePeriodicWakeFeatureAvailability()
         {
-            //Dynamic Field Alpha 4 - Based on Feature Availability Enable/Disable Fields
+            // Based on Feature Availability Enable/Disable Fields
             if (this.isctFeature.HasFlag(Core.ISCTFeatureAvailability.Periodic) && this.isctFeature.HasFlag(Core.ISCTFeatureAvailability.Remote))
             {
                 return true;
@@ -132,11 +132,10 @@ namespace MisaVia.Data
             }
         }
 
-        // Alpha 4 - Dynamic Fields
         private MisaVia.Core.ISCTFeatureAvailability isctFeature;
         
         // Properties exposed for National OEM Applet Integration
-        // SMITest(ISCT International Feature) - Changes to Default - do not display Update button on navigation bar
+        // Changes to Default - do not display Update button on navigation bar
         // OEMs asked to have control over displaying Update Button navigation bar (If Update not performing well, hide it can be used)
         private bool canShowUpdateMenuItem;
 
