@@ -49,15 +49,18 @@ namespace MisaVia.Data
             {
                 if (i != (this.eventHistory.Count() - 1))
                 {
-                    if ((allCycleData[i].WakeReason == 0) || (allCycleData[i].WakeReason == 3) ||
-                        (allCycleData[i].WakeReason == 4) || (allCycleData[i].WakeReason == 5) ||
-                        (allCycleData[i].WakeReason == 6) || (allCycleData[i].WakeReason == 7) ||
-                        (allCycleData[i].WakeReason == 8))
+                    if ((allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.SW_INITIATED) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.BMC_S3_COMPLETE) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.BMC_S4_COMPLETE) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.BMC_S5_COMPLETE) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.RETURN_FROM_POST_ON_MINI_ME) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.RETURN_FROM_POST_ON_RSO) ||
+                        (allCycleData[i].WakeReason == (uint)ISCT_WAKEUP_REASON.BMC_RANDOM_TRIGGERED_WAKE))
                     {
                         // A cycle counts as ended by a user sleep only when the next cycle's sleep
-                        // reason is 0 and the next wake was not user-initiated; the flag goes on
-                        // the earlier cycle.
-                        if ((allCycleData[i + 1].SleepReason == 0) && (!this.eventHistory[i + 1].IsUserInitiatedWake))
+                        // reason is an OS event and the next wake was not user-initiated; the flag
+                        // goes on the earlier cycle.
+                        if ((allCycleData[i + 1].SleepReason == (uint)ISCT_SUSPEND_REASON.BMC_O_S_EVENT) && (!this.eventHistory[i + 1].IsUserInitiatedWake))
                         {
                             this.eventHistory[i].IsUserInitiatedSleep = true;
                         }
