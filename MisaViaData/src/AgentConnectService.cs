@@ -85,10 +85,8 @@ namespace MisaVia.Data
         /// </summary>
         public void ConnectToAgent()
         {
-            // The placeholder is overwritten by the next call; only a zero status counts as
-            // connected.
-            uint status = 999999;
-            status = iSCT.AgentConnect.isctConnect();
+            // Only a zero status counts as connected.
+            uint status = iSCT.AgentConnect.isctConnect();
             if (status == 0)
             {
                 this.isConnected = true;

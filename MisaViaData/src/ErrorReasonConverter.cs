@@ -12,8 +12,7 @@ namespace MisaVia.Data
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string errorReason = string.Empty;
-            errorReason = AgentConnectService.Instance.GetStringErrorReason((int) value);
+            string errorReason = AgentConnectService.Instance.GetStringErrorReason((int) value);
             // Formatting uses the current UI language rather than the binding culture.
             errorReason = String.Format(TranslationManager.Instance.CurrentLanguage, "\"{0}\"", errorReason);
             return errorReason;
