@@ -26,7 +26,7 @@ namespace MisaVia
         private Visibility softwareUpdateVisibility = System.Windows.Visibility.Hidden;
         private Visibility cultureListVisibility = System.Windows.Visibility.Collapsed;
         private string cultureFolder;
-        private string localeSpace;
+        private string helpFilePath;
 
         private AgentSettings agentSettings;
 

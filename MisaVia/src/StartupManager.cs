@@ -41,9 +41,9 @@ namespace MisaVia
                 if (!fallbackResolved)
                 {
                     fallbackResolved = true;
-                    int sv = args.Name.IndexOf("Culture=") + 8;
-                    string culName = args.Name.Substring(sv, args.Name.IndexOf(",", sv) - sv);
-                    if (!TranslationManager.Instance.Languages.Contains(CultureInfo.CreateSpecificCulture(culName), new CultureInfoComparer()))
+                    int cultureStart = args.Name.IndexOf("Culture=") + 8;
+                    string cultureName = args.Name.Substring(cultureStart, args.Name.IndexOf(",", cultureStart) - cultureStart);
+                    if (!TranslationManager.Instance.Languages.Contains(CultureInfo.CreateSpecificCulture(cultureName), new CultureInfoComparer()))
                     {
                         TranslationManager.Instance.CurrentLanguage = CultureInfo.InstalledUICulture;
                     }
@@ -109,10 +109,10 @@ namespace MisaVia
             {
                 // Takes everything after RETURNURI plus one separator character. For example,
                 // "RETURNURI=value" gives "value".
-                int x = startupParam.ToUpperInvariant().IndexOf("RETURNURI");
-                if (x >= 0)
+                int returnUriIndex = startupParam.ToUpperInvariant().IndexOf("RETURNURI");
+                if (returnUriIndex >= 0)
                 {
-                    discoveryZone.DZReturnUri = startupParam.Substring(x + 10);
+                    discoveryZone.DZReturnUri = startupParam.Substring(returnUriIndex + 10);
                 }
             }
             catch

@@ -580,7 +580,7 @@ namespace MisaVia.Data
 
         public OEMDefaultSettings GetOEMSettings()
         {
-            OEMDefaultSettings ODS = new OEMDefaultSettings();
+            OEMDefaultSettings oemSettings = new OEMDefaultSettings();
             // The application config file is the fallback store for feature flags when the agent
             // cannot be reached. Load sits outside the try block, so a missing or malformed file
             // throws to the caller.
@@ -592,8 +592,8 @@ namespace MisaVia.Data
                 // run without a connection can reuse them.
                 if (this.AlwaysConnect())
                 {
-                    ODS.CanShowUpdateMenuItem = (iSCT.AgentConnect.isctGetCheckUpdateState() == 0 ? false : true);
-                    if (ODS.CanShowUpdateMenuItem)
+                    oemSettings.CanShowUpdateMenuItem = (iSCT.AgentConnect.isctGetCheckUpdateState() == 0 ? false : true);
+                    if (oemSettings.CanShowUpdateMenuItem)
                     {
                         // Single requires exactly one matching add element; a missing or duplicate
                         // key throws, the empty catch swallows it, and the partly filled result is
@@ -614,7 +614,7 @@ namespace MisaVia.Data
                     iSCT.FeatureAvailability avail = iSCT.AgentConnect.GetFeatureAvailability();
                     if ((avail & iSCT.FeatureAvailability.PeriodicWakeFeatureAvailable) == iSCT.FeatureAvailability.PeriodicWakeFeatureAvailable)
                     {
-                        ODS.ISCTFeature |= ISCTFeatureAvailability.PeriodicWakeFeatureAvailable;
+                        oemSettings.ISCTFeature |= ISCTFeatureAvailability.PeriodicWakeFeatureAvailable;
                         settings.Descendants("add")
                                .Where(x => x.Attribute("key").Value == "PeriodicWakeFeature")
                                .Single()
@@ -630,7 +630,7 @@ namespace MisaVia.Data
 
                     if ((avail & iSCT.FeatureAvailability.RemoteWakeFeatureAvailable) == iSCT.FeatureAvailability.RemoteWakeFeatureAvailable)
                     {
-                        ODS.ISCTFeature |= ISCTFeatureAvailability.RemoteWakeFeatureAvailable;
+                        oemSettings.ISCTFeature |= ISCTFeatureAvailability.RemoteWakeFeatureAvailable;
                         settings.Descendants("add")
                                 .Where(x => x.Attribute("key").Value == "RemoteWakeFeature")
                                 .Single()
@@ -651,36 +651,36 @@ namespace MisaVia.Data
                 {
                     // When disconnected, the cached values are read back, and only the exact
                     // string "True" turns a feature on.
-                    string regENT_PeriodicWakeFeature = settings.Descendants("add")
+                    string cachedPeriodicWakeFeature = settings.Descendants("add")
                                                                .Where(x => x.Attribute("key").Value == "PeriodicWakeFeature")
                                                                .Single()
                                                                .Attribute("value").Value;
-                    string regENT_RemoteWakeFeature = settings.Descendants("add")
+                    string cachedRemoteWakeFeature = settings.Descendants("add")
                                                                .Where(x => x.Attribute("key").Value == "RemoteWakeFeature")
                                                                .Single()
                                                                .Attribute("value").Value;
-                    string regENT_UpdateMenuItem = settings.Descendants("add")
+                    string cachedUpdateMenuItem = settings.Descendants("add")
                                                                .Where(x => x.Attribute("key").Value == "UpdateMenuItem")
                                                                .Single()
                                                                .Attribute("value").Value;
-                    if (regENT_PeriodicWakeFeature == "True")
+                    if (cachedPeriodicWakeFeature == "True")
                     {
-                        ODS.ISCTFeature |= ISCTFeatureAvailability.PeriodicWakeFeatureAvailable;
+                        oemSettings.ISCTFeature |= ISCTFeatureAvailability.PeriodicWakeFeatureAvailable;
                     }
 
-                    if (regENT_RemoteWakeFeature == "True")
+                    if (cachedRemoteWakeFeature == "True")
                     {
-                        ODS.ISCTFeature |= ISCTFeatureAvailability.RemoteWakeFeatureAvailable;
+                        oemSettings.ISCTFeature |= ISCTFeatureAvailability.RemoteWakeFeatureAvailable;
                     }
 
-                    ODS.CanShowUpdateMenuItem = (regENT_UpdateMenuItem == "True") ? true : false;
+                    oemSettings.CanShowUpdateMenuItem = (cachedUpdateMenuItem == "True") ? true : false;
                 }
             }
             catch
             {
             }
 
-            return ODS;
+            return oemSettings;
         }
 
         public SoftwareUpdateDetails GetSoftwareUpdateDetails()

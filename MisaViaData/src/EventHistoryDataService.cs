@@ -23,7 +23,7 @@ namespace MisaVia.Data
         /// <summary>
         /// a converter used to get readable strings out of error codes
         /// </summary>
-        private ErrorReasonToTranslationConverter ErrorReasonConverter;
+        private ErrorReasonToTranslationConverter errorReasonTranslationConverter;
 
         /// <summary>
         /// Initializes a new instance of the EventHistoryDataService class.
@@ -31,7 +31,7 @@ namespace MisaVia.Data
         public EventHistoryDataService()
         {
             this.timeStampConverter = new TimestampConverter();
-            this.ErrorReasonConverter = new ErrorReasonToTranslationConverter();
+            this.errorReasonTranslationConverter = new ErrorReasonToTranslationConverter();
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace MisaVia.Data
 
             for (int j = 0; j < errorFound.Count(); j++)
             {
-                infoMsgs[j] = (string)this.ErrorReasonConverter.Convert(errorFound[j].ErrorCode, typeof(string), null, null);
+                infoMsgs[j] = (string)this.errorReasonTranslationConverter.Convert(errorFound[j].ErrorCode, typeof(string), null, null);
             }
 
             // This overwrites Information, so any text set earlier on the row is replaced; no

@@ -109,16 +109,16 @@ namespace MisaVia.Views
         /// </summary>
         private void SetButtonLocation(double width)
         {
-            double sizeChanged = (double)this.sizeChangedManager.ButtonTransitionWidth;
+            double transitionWidth = this.sizeChangedManager.ButtonTransitionWidth;
 
-            if (width < sizeChanged && this.changeSettingsVisibility == Visibility.Visible)
+            if (width < transitionWidth && this.changeSettingsVisibility == Visibility.Visible)
             {
                 this.changeSettingsVisibility = Visibility.Hidden;
                 this.changeSettingsSnapViewVisibility = Visibility.Visible;
                 this.FirePropertyChanged("ChangeSettingsSnapViewVisibility");
                 this.FirePropertyChanged("ChangeSettingsVisibility");
             }
-            else if (width >= sizeChanged && this.changeSettingsVisibility == Visibility.Hidden)
+            else if (width >= transitionWidth && this.changeSettingsVisibility == Visibility.Hidden)
             {
                 this.changeSettingsVisibility = Visibility.Visible;
                 this.changeSettingsSnapViewVisibility = Visibility.Hidden;

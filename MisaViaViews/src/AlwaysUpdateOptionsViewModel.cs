@@ -69,16 +69,16 @@ namespace MisaVia.Views
         /// </summary>
         private void SetWindowSize(double width, double height)
         {
-            double sizeChanged = (double)this.sizeChangedManager.OptionSaveButtonTransitionWidth;
+            double transitionWidth = this.sizeChangedManager.OptionSaveButtonTransitionWidth;
 
-            if (width < sizeChanged && this.snapViewVisibility == Visibility.Collapsed)
+            if (width < transitionWidth && this.snapViewVisibility == Visibility.Collapsed)
             {
                 this.snapViewVisibility = Visibility.Visible;
                 this.fullViewVisibility = Visibility.Collapsed;
                 this.FirePropertyChanged("SnapViewVisibility");
                 this.FirePropertyChanged("FullViewVisibility");
             }
-            else if (width >= sizeChanged && this.snapViewVisibility == Visibility.Visible)
+            else if (width >= transitionWidth && this.snapViewVisibility == Visibility.Visible)
             {
                 this.snapViewVisibility = Visibility.Collapsed;
                 this.fullViewVisibility = Visibility.Visible;

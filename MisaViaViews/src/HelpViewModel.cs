@@ -21,7 +21,7 @@ namespace MisaVia.Views
         private IPresentationController controller;
 
         private string cultureFolder;
-        private string localeSpace;
+        private string helpFilePath;
 
         private OEMDefaultSettings oemSettings;
         private ICommand selectedHelpCommand;
@@ -118,8 +118,8 @@ namespace MisaVia.Views
 
             if (Directory.Exists(System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder))
             {
-                localeSpace = System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder + @"\iSCTHelp.chm";
-                System.Windows.Forms.Help.ShowHelp(null, localeSpace);
+                helpFilePath = System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder + @"\iSCTHelp.chm";
+                System.Windows.Forms.Help.ShowHelp(null, helpFilePath);
             }
             else
             {

@@ -19,7 +19,7 @@ namespace MisaVia.Views
     public class MainViewModel : ViewModelBase
     {
         private string cultureFolder;
-        private string localeSpace;
+        private string helpFilePath;
         private double totalScreenArea;
         private AgentSettings agentSettings;
         private IPresentationController controller;
@@ -285,8 +285,8 @@ namespace MisaVia.Views
 
             if (Directory.Exists(System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder))
             {
-                localeSpace = System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder + @"\iSCTHelp.chm";
-                System.Windows.Forms.Help.ShowHelp(null, localeSpace);
+                helpFilePath = System.Windows.Forms.Application.StartupPath + @"\" + cultureFolder + @"\iSCTHelp.chm";
+                System.Windows.Forms.Help.ShowHelp(null, helpFilePath);
             }
             else
             {

@@ -60,10 +60,10 @@ namespace MisaVia.Views
             SetSettingsFromRepository();
         }
 
-        private void sizeChangeManager_SizeChanged(object SX, System.Windows.SizeChangedEventArgs EX)
+        private void sizeChangeManager_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
         {
             // The setter below does not notify, so the change notification is raised here.
-            this.viewWidth = EX.NewSize.Width;
+            this.viewWidth = e.NewSize.Width;
             FirePropertyChanged("ViewWidth");
         }
 

@@ -71,28 +71,28 @@ namespace iSCTResource
                         throw new InvalidOperationException("Unable to allocate more than 0x7fffffffL bytes of memory to read the file");
                     }
 
-                    int length2 = (int)file.Length;
+                    int bytesToRead = (int)file.Length;
                     int index = 0;
-                    bytes = new byte[length2];
+                    bytes = new byte[bytesToRead];
 
                     // Read may return fewer bytes than asked for, so loop until the buffer is
                     // full. A zero return means the file ended early.
-                    while (length2 > 0)
+                    while (bytesToRead > 0)
                     {
-                        int num2 = file.Read(bytes, index, length2);
+                        int bytesRead = file.Read(bytes, index, bytesToRead);
 
-                        if (num2 == 0)
+                        if (bytesRead == 0)
                         {
                             throw new InvalidOperationException("Reached the end of file before expected");
                         }
-                        length2 -= num2;
-                        index += num2;
+                        bytesToRead -= bytesRead;
+                        index += bytesRead;
                     }
                 }
 
                 // UTF-8, as CreateAndSaveFile writes it.
-                Encoding ae = new UTF8Encoding();
-                return ae.GetString(bytes);
+                Encoding encoding = new UTF8Encoding();
+                return encoding.GetString(bytes);
             }
             catch (IOException e)
             {
