@@ -231,7 +231,7 @@ namespace MisaVia
                 if (update != null)
                 {
                     SoftwareUpdateVisibility = Visibility.Visible;
-                    SoftwareUpdateMessage = string.Format(TranslationManager.Instance.CurrentLanguage, (string)TranslationManager.Instance.Translate("SoftwareUpdateMessage"));
+                    SoftwareUpdateMessage = string.Format(TranslationManager.Instance.CurrentLanguage, TranslationManager.Instance.Translate("SoftwareUpdateMessage"));
                     SoftwareUpdateDownloadUrl = update.DownloadUrl;
                 }
             }

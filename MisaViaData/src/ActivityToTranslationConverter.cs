@@ -23,17 +23,17 @@ namespace MisaVia.Data
             switch (activity)
             {
                 case EventHistoryActivity.MEDIA_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Media_Updated");
+                    return TranslationManager.Instance.Translate("Activity_Media_Updated");
                 case EventHistoryActivity.EXCHANGE_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Exchange_Email");
+                    return TranslationManager.Instance.Translate("Activity_Exchange_Email");
                 case EventHistoryActivity.EMAIL_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Email_Updated");
+                    return TranslationManager.Instance.Translate("Activity_Email_Updated");
                 case EventHistoryActivity.OTHER_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Other_Email");
+                    return TranslationManager.Instance.Translate("Activity_Other_Email");
                 case EventHistoryActivity.MEDIAEMAIL_UPDATED:
-                    return (string)TranslationManager.Instance.Translate("Activity_Media_Email");
+                    return TranslationManager.Instance.Translate("Activity_Media_Email");
                 case EventHistoryActivity.NOACTION_TAKEN:
-                    return (string)TranslationManager.Instance.Translate("Activity_No_Updates");
+                    return TranslationManager.Instance.Translate("Activity_No_Updates");
                 // ERROR and unrecognized activities produce an empty string, so no text is shown
                 // instead of a placeholder.
                 case EventHistoryActivity.ERROR:

@@ -39,11 +39,9 @@ namespace MisaVia.Data
         {
             get
             {
-                // The as cast gives null instead of throwing if Translate returns something that
-                // is not a string.
                 return this.isEnterpriseMode ?
-                    TranslationManager.Instance.Translate("Exchange_email") as string :
-                    TranslationManager.Instance.Translate("Email") as string;
+                    TranslationManager.Instance.Translate("Exchange_email") :
+                    TranslationManager.Instance.Translate("Email");
             }
         }
 

@@ -184,7 +184,7 @@ namespace MisaVia.Data
                     options |= MessageBoxOptions.RtlReading;
                 string folderName = string.Empty;
                 FolderBrowserDialog folderBrowser = new FolderBrowserDialog();
-                folderBrowser.Description = TranslationManager.Instance.Translate("Select_Folder") as string;
+                folderBrowser.Description = TranslationManager.Instance.Translate("Select_Folder");
                 folderBrowser.RootFolder = System.Environment.SpecialFolder.Desktop;
                 DialogResult result = folderBrowser.ShowDialog();
 
@@ -202,12 +202,12 @@ namespace MisaVia.Data
                         MessageBox.Show(
                             string.Format(
                                 TranslationManager.Instance.CurrentLanguage,
-                                (TranslationManager.Instance.Translate("Log_Saved") as string),
+                                TranslationManager.Instance.Translate("Log_Saved"),
                                 zipName,
                                 folderName,
                                 zipName),
 
-                            (TranslationManager.Instance.Translate("Success") as string),
+                            TranslationManager.Instance.Translate("Success"),
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Information,
                             MessageBoxDefaultButton.Button1,
@@ -218,9 +218,9 @@ namespace MisaVia.Data
                         MessageBox.Show(
                             string.Format(
                                 TranslationManager.Instance.CurrentLanguage,
-                                (TranslationManager.Instance.Translate("Could_not_save_to") as string),
+                                TranslationManager.Instance.Translate("Could_not_save_to"),
                                 folderName),
-                            (TranslationManager.Instance.Translate("Could_not_save") as string),
+                            TranslationManager.Instance.Translate("Could_not_save"),
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Error,
                             MessageBoxDefaultButton.Button1,
@@ -230,7 +230,7 @@ namespace MisaVia.Data
                     {
                         MessageBox.Show(
                             e.Message,
-                            (TranslationManager.Instance.Translate("Error") as string),
+                            TranslationManager.Instance.Translate("Error"),
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Error,
                             MessageBoxDefaultButton.Button1,

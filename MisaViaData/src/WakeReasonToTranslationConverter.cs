@@ -20,38 +20,38 @@ namespace MisaVia.Data
             {
                 // NONE, PERIODIC and WAKE_DURATION_TIMER_EXPIRED all display as "Timer".
                 case ISCT_WAKEUP_REASON.NONE:
-                    return (string)TranslationManager.Instance.Translate("Timer");
+                    return TranslationManager.Instance.Translate("Timer");
                 
                 case ISCT_WAKEUP_REASON.PERIODIC:
-                    return (string)TranslationManager.Instance.Translate("Timer");
+                    return TranslationManager.Instance.Translate("Timer");
 
                 case ISCT_WAKEUP_REASON.NETWORK:
-                    return (string)TranslationManager.Instance.Translate("Network_Detected");
+                    return TranslationManager.Instance.Translate("Network_Detected");
 
                 // Both maintenance reasons, timed and battery-only, share the "Maintenance" label.
                 case ISCT_WAKEUP_REASON.MAINTENANCE_RTC:
-                    return (string)TranslationManager.Instance.Translate("Maintenance");
+                    return TranslationManager.Instance.Translate("Maintenance");
 
                 case ISCT_WAKEUP_REASON.MAINTENANCE_ONLY_BATTERY:
-                    return (string)TranslationManager.Instance.Translate("Maintenance");
+                    return TranslationManager.Instance.Translate("Maintenance");
 
                 case ISCT_WAKEUP_REASON.REMOTE_WAKEUP_WOL:
-                    return (string)TranslationManager.Instance.Translate("Remote_Wake_on_LAN");
+                    return TranslationManager.Instance.Translate("Remote_Wake_on_LAN");
 
                 case ISCT_WAKEUP_REASON.REMOTE_WAKEUP_WOWL:
-                    return (string)TranslationManager.Instance.Translate("Remote_Wake_on_WLAN");
+                    return TranslationManager.Instance.Translate("Remote_Wake_on_WLAN");
 
                 case ISCT_WAKEUP_REASON.WAKE_DURATION_TIMER_EXPIRED:
-                    return (string)TranslationManager.Instance.Translate("Timer");
+                    return TranslationManager.Instance.Translate("Timer");
 
                 case ISCT_WAKEUP_REASON.OS:
-                    return (string)TranslationManager.Instance.Translate("OS_Initiated");
+                    return TranslationManager.Instance.Translate("OS_Initiated");
 
                 case ISCT_WAKEUP_REASON.USER:
-                    return (string)TranslationManager.Instance.Translate("User_Initiated");
+                    return TranslationManager.Instance.Translate("User_Initiated");
 
                 default:
-                    return (string)TranslationManager.Instance.Translate("Error");
+                    return TranslationManager.Instance.Translate("Error");
             }
         }
 

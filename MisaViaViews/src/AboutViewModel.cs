@@ -47,7 +47,7 @@ namespace MisaVia.Views
         {
             // The link target is itself a translated string, so each language can point to its own
             // page.
-            Process.Start(TranslationManager.Instance.Translate("Page_SmartConnect").ToString());
+            Process.Start(TranslationManager.Instance.Translate("Page_SmartConnect"));
         }
 
         public ICommand CloseCommand

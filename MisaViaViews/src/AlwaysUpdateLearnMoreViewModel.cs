@@ -26,7 +26,7 @@ namespace MisaVia.Views
         {
             // Length of the translated text drives both window dimensions; a longer translation
             // gets a bigger window.
-            contentLenght = TranslationManager.Instance.Translate("Always_Update_LearnMore").ToString().Length;
+            contentLenght = TranslationManager.Instance.Translate("Always_Update_LearnMore").Length;
             this.controller = controller;
 
             // Precalculate WindowWidth            
@@ -151,7 +151,7 @@ namespace MisaVia.Views
             {
                 // Returns -1 for right-to-left languages, which the view can use to mirror the
                 // image.
-                return TranslationManager.Instance.Translate("FlowDirection").ToString() == "RightToLeft" ? -1 : 1;
+                return TranslationManager.Instance.Translate("FlowDirection") == "RightToLeft" ? -1 : 1;
             }
         }
         

@@ -170,9 +170,8 @@ namespace MisaVia.Views
         {
             get
             {
-                // The key is translated on every read, so the current language applies. The cast
-                // expects Translate to return a string.
-                return (string)TranslationManager.Instance.Translate("Always_Update_Slider_TurnOn");
+                // The key is translated on every read, so the current language applies.
+                return TranslationManager.Instance.Translate("Always_Update_Slider_TurnOn");
             }
         }
 
@@ -180,7 +179,7 @@ namespace MisaVia.Views
         {
             get
             {
-                return (string)TranslationManager.Instance.Translate("Always_Update_Slider_TurnOff");
+                return TranslationManager.Instance.Translate("Always_Update_Slider_TurnOff");
             }
         }
 

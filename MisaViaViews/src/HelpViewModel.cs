@@ -100,7 +100,7 @@ namespace MisaVia.Views
                     ShowHelp();
                     break;
                 case 1: //Support
-                    Process.Start(TranslationManager.Instance.Translate("Page_Support").ToString());
+                    Process.Start(TranslationManager.Instance.Translate("Page_Support"));
                     break;
                 case 2://Check for updates
                     Process.Start("http://downloadcenter.vendor.example/SearchResult.aspx?lang=eng&Product=Smart+Connect+Technology");
@@ -127,7 +127,7 @@ namespace MisaVia.Views
                 if (TranslationManager.Instance.CurrentLanguage.TextInfo.IsRightToLeft)
                     opt |= MessageBoxOptions.RtlReading;
 
-                MessageBox.Show(string.Format(TranslationManager.Instance.Translate("Help_file_error").ToString(), System.Windows.Forms.Application.StartupPath, cultureFolder), TranslationManager.Instance.Translate("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, opt);
+                MessageBox.Show(string.Format(TranslationManager.Instance.Translate("Help_file_error"), System.Windows.Forms.Application.StartupPath, cultureFolder), TranslationManager.Instance.Translate("Error"), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, opt);
                 System.Windows.Forms.Help.ShowHelp(null, System.Windows.Forms.Application.StartupPath + @"\en\iSCTHelp.chm");
             }
             

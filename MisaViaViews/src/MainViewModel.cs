@@ -267,7 +267,7 @@ namespace MisaVia.Views
                     ShowHelp();
                     break;
                 case 1: //Support
-                    Process.Start(TranslationManager.Instance.Translate("Page_Support").ToString());
+                    Process.Start(TranslationManager.Instance.Translate("Page_Support"));
                     break;
                 case 2://Check for updates
                     Process.Start("http://downloadcenter.vendor.example/SearchResult.aspx?lang=eng&Product=Smart+Connect+Technology");
@@ -294,7 +294,7 @@ namespace MisaVia.Views
                 if (TranslationManager.Instance.CurrentLanguage.TextInfo.IsRightToLeft)
                     opt |= MessageBoxOptions.RtlReading;
 
-                MessageBox.Show(string.Format(TranslationManager.Instance.Translate("Help_file_error").ToString(), System.Windows.Forms.Application.StartupPath, cultureFolder), TranslationManager.Instance.Translate("Error").ToString(), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, opt);
+                MessageBox.Show(string.Format(TranslationManager.Instance.Translate("Help_file_error"), System.Windows.Forms.Application.StartupPath, cultureFolder), TranslationManager.Instance.Translate("Error"), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None, opt);
                 //Show help in English
                 System.Windows.Forms.Help.ShowHelp(null, System.Windows.Forms.Application.StartupPath + @"\en\iSCTHelp.chm");
             }
@@ -445,7 +445,7 @@ namespace MisaVia.Views
         {
             get
             {
-                return TranslationManager.Instance.Translate("FlowDirection").ToString() == "RightToLeft" ? -1 : 1;
+                return TranslationManager.Instance.Translate("FlowDirection") == "RightToLeft" ? -1 : 1;
             }
         }
 

@@ -25,7 +25,7 @@ namespace MisaVia.Views
         public RemotelyWakeLearnMoreViewModel(IPresentationController controller)
         {
             // The translated text length chooses both window dimensions.
-            contentLenght = TranslationManager.Instance.Translate("Remote_Wake_LearnMore").ToString().Length;
+            contentLenght = TranslationManager.Instance.Translate("Remote_Wake_LearnMore").Length;
             this.controller = controller;
 
             // Precalculate WindowWidth            
@@ -134,7 +134,7 @@ namespace MisaVia.Views
             get
             {
                 // Returns -1 for right-to-left languages so the view can mirror the image.
-                return TranslationManager.Instance.Translate("FlowDirection").ToString() == "RightToLeft" ? -1 : 1;
+                return TranslationManager.Instance.Translate("FlowDirection") == "RightToLeft" ? -1 : 1;
             }
         }
 

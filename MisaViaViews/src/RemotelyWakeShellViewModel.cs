@@ -164,7 +164,7 @@ namespace MisaVia.Views
             get
             {
                 // The key is translated on every read, so the current language applies.
-                return (string)TranslationManager.Instance.Translate("Remote_Wake_Slider_TurnOn");
+                return TranslationManager.Instance.Translate("Remote_Wake_Slider_TurnOn");
             }
         }
 
@@ -172,7 +172,7 @@ namespace MisaVia.Views
         {
             get
             {
-                return (string)TranslationManager.Instance.Translate("Remote_Wake_Slider_TurnOff");
+                return TranslationManager.Instance.Translate("Remote_Wake_Slider_TurnOff");
             }
         }
 
