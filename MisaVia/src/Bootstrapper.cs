@@ -55,7 +55,7 @@ namespace MisaVia
         {
             // Resolving through Unity injects the view model, size manager, aggregator and
             // controller, so ConfigureContainer must have registered them.
-            return (Shell)Container.Resolve<Shell>();
+            return Container.Resolve<Shell>();
         }
         protected override void InitializeShell()
         {

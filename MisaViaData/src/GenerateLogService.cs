@@ -256,18 +256,18 @@ namespace MisaVia.Data
             StringBuilder cycleCSVFile = new StringBuilder();
             cycleCSVFile.Append(Environment.GetEnvironmentVariable("TEMP"));
             cycleCSVFile.Append("\\Cycle Data [");
-            cycleCSVFile.Append(Environment.UserName.ToString());
+            cycleCSVFile.Append(Environment.UserName);
             cycleCSVFile.Append("@");
-            cycleCSVFile.Append(Environment.MachineName.ToString());
+            cycleCSVFile.Append(Environment.MachineName);
             cycleCSVFile.Append("].csv");
             this.cycleCSVPath = cycleCSVFile.ToString();
 
             StringBuilder errorCSVFile = new StringBuilder();
             errorCSVFile.Append(Environment.GetEnvironmentVariable("TEMP"));
             errorCSVFile.Append("\\Error Data [");
-            errorCSVFile.Append(Environment.UserName.ToString());
+            errorCSVFile.Append(Environment.UserName);
             errorCSVFile.Append("@");
-            errorCSVFile.Append(Environment.MachineName.ToString());
+            errorCSVFile.Append(Environment.MachineName);
             errorCSVFile.Append("].csv");
             this.errorCSVPath = errorCSVFile.ToString();
         }
