@@ -91,11 +91,11 @@ namespace MisaVia
 
             // The same Help binding is registered for the type and also kept in CommandBindings
             // for the view to attach.
-            CommandBinding cbh = new CommandBinding(ApplicationCommands.Help, HelpExecuted, HelpCanExecute);
+            CommandBinding helpBinding = new CommandBinding(ApplicationCommands.Help, HelpExecuted, HelpCanExecute);
 
-            CommandManager.RegisterClassCommandBinding(typeof(Shell3ViewModel), cbh);
+            CommandManager.RegisterClassCommandBinding(typeof(Shell3ViewModel), helpBinding);
             commandBindings = new CommandBindingCollection();
-            commandBindings.Add(cbh);
+            commandBindings.Add(helpBinding);
 
             // This must run after the fields above are assigned, because it reads controller and
             // agentSettings.

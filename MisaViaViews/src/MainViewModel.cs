@@ -64,12 +64,12 @@ namespace MisaVia.Views
             GetLocaleFolderName();
 
             // Register for global Help commands
-            CommandBinding cb = new CommandBinding(ApplicationCommands.Help, HelpExecuted, HelpCanExecute);
+            CommandBinding helpBinding = new CommandBinding(ApplicationCommands.Help, HelpExecuted, HelpCanExecute);
             // Registering the binding at class level and keeping a collection lets the view attach
             // the same Help binding to its own CommandBindings.
-            CommandManager.RegisterClassCommandBinding(typeof(MainViewModel), cb);
+            CommandManager.RegisterClassCommandBinding(typeof(MainViewModel), helpBinding);
             this.commandBindings = new CommandBindingCollection();
-            commandBindings.Add(cb);
+            commandBindings.Add(helpBinding);
 
             // Runs after settings are read and the folder is chosen, since the startup state needs
             // agentSettings and the controller.
